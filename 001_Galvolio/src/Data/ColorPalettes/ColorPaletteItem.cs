@@ -1,0 +1,108 @@
+using System;
+
+using System.Windows.Media;
+
+using System.ComponentModel;
+
+namespace Galvolio.Data.ColorPalettes
+{
+    /// <summary>
+    /// Bindable palette entry pairing a colour with its display text; setters raise change
+    /// notifications.
+    /// </summary>
+    public class ColorPaletteItem : BindableObject
+    {
+        #region Fields
+
+        private Color m_colorBrush;
+        private String m_description;
+
+        #endregion
+
+        #region Constructors
+
+        public ColorPaletteItem()
+        {
+            m_colorBrush = Colors.Black;
+            // The default description is the colour's text form; Colors.Black gives "#FF000000".
+            m_description = m_colorBrush.ToString();
+        }
+
+        
+        /// <summary>
+        /// Goes through the brush overload, which only reads the colour back out of the brush.
+        /// </summary>
+        public ColorPaletteItem(Color color)
+            : this(new SolidColorBrush(color), color.ToString())
+        {
+        }
+
+
+        public ColorPaletteItem(Color color, String description)
+        {
+            m_colorBrush = color;
+            m_description = description;
+        }
+
+
+        public ColorPaletteItem(SolidColorBrush brush)
+            : this(brush.Color, brush.Color.ToString())
+        {
+        }
+
+
+        public ColorPaletteItem(SolidColorBrush brush, String description)
+            : this(brush.Color, description)
+        {
+        }
+
+        #endregion
+
+        #region Properties
+
+        public Color ColorBrush
+        {
+            get
+            {
+                return m_colorBrush;
+            }
+
+            set
+            {
+                m_colorBrush = value;
+                RaisePropertyChanged("ColorBrush");
+            }
+        }
+
+
+        public String Description
+        {
+            get
+            {
+                return m_description;
+            }
+
+            set
+            {
+                m_description = value;
+                RaisePropertyChanged("Description");
+            }
+        }
+
+
+
+        #endregion
+
+
+        #region Methods
+        public ColorPaletteItem Clone()
+        {
+            // Description must be non-null here, or the call throws NullReferenceException; the
+            // two-argument constructor accepts null.
+            ColorPaletteItem clone = new ColorPaletteItem(this.ColorBrush, (String)this.Description.Clone());
+
+            return clone;
+        }
+        #endregion
+    }
+}
