@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using Galvolio.Controls.Helpers;
 using Galvolio.Controls;
 using Galvolio.Data;
-using Galvolio.Controls.Helpers.Zoom;
 
 namespace Galvolio.Windows
 {

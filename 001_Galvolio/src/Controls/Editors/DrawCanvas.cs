@@ -16,7 +16,6 @@ using Galvolio.Controls.Editors.Clipboard;
 using Galvolio.Controls.Editors.EditingServices;
 using Galvolio.Controls.Editors.UndoRedo;
 using Galvolio.Data;
-using Galvolio.Data.Imaging;
 using Galvolio.Data.Layers;
 using Galvolio.Data.Strokes;
 
