@@ -34,7 +34,7 @@ namespace Galvolio.Data
             var buffer = new byte[dataLength];
             ms.Position = 0;
             GZipStream dataStream = new GZipStream(ms, CompressionMode.Decompress);
-            dataStream.Read(buffer, 0, buffer.Length);
+            dataStream.ReadExactly(buffer, 0, buffer.Length);
             return buffer;
         }
 

@@ -118,7 +118,7 @@ namespace Galvolio.Data.Strokes
         }
         public override BaseShape Clone()
         {
-            Shape shape = new Shape(this.Geometry, StrokeBrush,this.StrokeAttributes);
+            Shape shape = new Shape(this.Geometry.Clone(), StrokeBrush,this.StrokeAttributes);
             return shape;
         }
 
