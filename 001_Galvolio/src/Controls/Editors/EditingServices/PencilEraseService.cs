@@ -129,8 +129,12 @@ namespace Galvolio.Controls.Editors.EditingServices
 			// The erase shape is the last item, so scanning starts one below it; -1 means the
 			// layer holds nothing else.
 			int i = DrawCanvas.CurrentLayer.Shapes.Count - 2;
-			//no shapes to erase
-			if ( i == -1 ) return;
+			//no shapes to erase, only the erase shape to take off again
+			if ( i == -1 )
+			{
+				DrawCanvas.CurrentLayer.Shapes.Remove( eraseShape );
+				return;
+			}
 			Geometry areaSmallBounds = eraseShape.Geometry;
 			List<Shape> removedShapes = new List<Shape>( i );
 			// Goes backwards so removing a shape does not shift the ones not yet visited.
@@ -141,15 +145,15 @@ namespace Galvolio.Controls.Editors.EditingServices
 				//find all paths intersected by the area geometry
 				if ( shape.Geometry.Bounds.IntersectsWith( eraseShape.Geometry.Bounds ) )
 				{
-					// The clone is taken before the cut so the command keeps both before and after
-					// states for undo.
+					// The clone is taken before the cut: the command removes the live cut shape and
+					// puts this uncut copy back on undo, and the reverse on redo.
 					Shape old = (Shape)shape.Clone();
 					shape.ExpludeGeometry( areaSmallBounds );
 					if ( shape.Geometry.Figures.Count == 0 )
 					{
 						DrawCanvas.CurrentLayer.Shapes.Remove( shape );
 					}
-					CommandItem cmd = new ShapesAddedOrRemovedCI( DrawCanvas.CommandStack, DrawCanvas.Mode, old, shape.Clone(),
+					CommandItem cmd = new ShapesAddedOrRemovedCI( DrawCanvas.CommandStack, DrawCanvas.Mode, shape, old,
 					                                              DrawCanvas.Layers.CurrentLayer );
 					DrawCanvas.CommandStack.Enqueue( cmd );
 				}
