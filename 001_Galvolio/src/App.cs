@@ -86,6 +86,9 @@ namespace Galvolio
 
 			//ensure application folder exist
 			var settings = Galvolio.Properties.Settings.Default;
+			// The skin chosen last time replaces the default one that App.xaml merges.
+			if ( !string.IsNullOrEmpty( settings.Skin ) )
+				Resources = (ResourceDictionary)LoadComponent( new Uri( settings.Skin, UriKind.Relative ) );
 			var path = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.Personal ),
 			                         settings.ApplicationFolderName );
 			if ( !Directory.Exists( path ) )

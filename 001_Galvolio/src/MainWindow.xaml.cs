@@ -11,7 +11,6 @@ using Galvolio.Controls.Editors;
 using Galvolio.Managers;
 using Galvolio.Managers.Documents;
 using Galvolio.Windows;
-using Galvolio.Controls.UI.Dials;
 using Galvolio.Properties;
 
 using System.Collections.Generic;
@@ -49,6 +48,9 @@ namespace Galvolio
             // The recent-files menu is filled from App.RecentFiles at startup and rebuilt after
             // each open or save that changes the list.
             BuildRecentFilesMenu();
+
+            // The document that App created before this window is shown straight away.
+            ShowSceneCanvas(true);
         }
         #endregion
 
@@ -308,6 +310,9 @@ namespace Galvolio
             m_drawCanvas.Height = doc.Document.DocumentHeight;
             m_drawCanvas.HorizontalAlignment = System.Windows.HorizontalAlignment.Center;
             m_drawCanvas.VerticalAlignment = System.Windows.VerticalAlignment.Center;
+            // Laid out before the bindings: the eraser snapshots the canvas at its size when the
+            // mode binding activates it.
+            sketchHostViewer.UpdateLayout();
 
             // Bindings
             Binding modeBinding = new Binding();
@@ -437,23 +442,7 @@ namespace Galvolio
             // its existing path.
             if (string.IsNullOrEmpty(doc.Document.Filename))
             {
-                CommonDialog saveDialog = new CommonDialog();
-                saveDialog.Filter.Add(new FilterEntry(Properties.Resources.DocumentFiles, Properties.Resources.DocumentExtension));
-                saveDialog.Filter.Add(new FilterEntry(Properties.Resources.AllFiles, Properties.Resources.AllExtension));
-                saveDialog.Title = Properties.Resources.SaveAs;
-                saveDialog.DefaultExtension = Properties.Resources.DefaultDocumentExtension;
-
-                saveDialog.ShowSave();
-
-                if (!string.IsNullOrEmpty(saveDialog.FileName))
-                {
-                    doc.SaveAs(saveDialog.FileName, doc.Document);
-                    App.RecentFiles.Remove(doc.Document.Filename);
-                    App.RecentFiles.Insert(0, doc.Document.Filename);
-                    BuildRecentFilesMenu();
-
-                    Title = string.Format("{0} - {1}", Properties.Resources.AppTitle, doc.Document.Name);
-                }
+                SaveDocumentAs(doc);
             }
             else
             {
@@ -467,11 +456,43 @@ namespace Galvolio
 
         private void OnSaveDocumentAs(object sender, ExecutedRoutedEventArgs e)
         {
-
+            SaveDocumentAs(ServiceBag.GetService<DocumentManager>());
         }
 
+        /// <summary>
+        /// Saves under the name chosen in the dialog; a cancelled dialog saves nothing.
+        /// </summary>
+        private void SaveDocumentAs(DocumentManager doc)
+        {
+            CommonDialog saveDialog = new CommonDialog();
+            saveDialog.Filter.Add(new FilterEntry(Properties.Resources.DocumentFiles, Properties.Resources.DocumentExtension));
+            saveDialog.Filter.Add(new FilterEntry(Properties.Resources.AllFiles, Properties.Resources.AllExtension));
+            saveDialog.Title = Properties.Resources.SaveAs;
+            saveDialog.DefaultExtension = Properties.Resources.DefaultDocumentExtension;
+
+            saveDialog.ShowSave();
+
+            if (!string.IsNullOrEmpty(saveDialog.FileName))
+            {
+                doc.SaveAs(saveDialog.FileName, doc.Document);
+                App.RecentFiles.Remove(doc.Document.Filename);
+                App.RecentFiles.Insert(0, doc.Document.Filename);
+                BuildRecentFilesMenu();
+
+                Title = string.Format("{0} - {1}", Properties.Resources.AppTitle, doc.Document.Name);
+            }
+        }
+
+        /// <summary>
+        /// Prints the canvas as it is shown, under the document's name.
+        /// </summary>
         private void OnPrintDocument(object sender, ExecutedRoutedEventArgs e)
         {
+            PrintDialog printDialog = new PrintDialog();
+            if (printDialog.ShowDialog() == true)
+            {
+                printDialog.PrintVisual(m_drawCanvas, ServiceBag.GetService<DocumentManager>().Document.Name);
+            }
         }
 
         private void OpenRecentFileClick(object sender, RoutedEventArgs e)
