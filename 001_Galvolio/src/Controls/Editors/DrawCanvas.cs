@@ -2,6 +2,7 @@
 
 using System;
 using System.Collections.Generic;
+using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Drawing.Printing;
 using System.Runtime.InteropServices;
@@ -609,10 +610,23 @@ namespace Galvolio.Controls.Editors
          DependencyProperty.Register("Layers", typeof(LayerCollection), typeof(DrawCanvas),
          new PropertyMetadata(new LayerCollection(), new PropertyChangedCallback(LayersChanged)));
 
+        /// <summary>
+        /// The canvas follows the collection it shows, so layers added, removed or moved in the
+        /// layers panel are split again at once.
+        /// </summary>
         private static void LayersChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
             DrawCanvas drawCanvas = (DrawCanvas)dependencyObject;
+            if (e.OldValue != null)
+                ((LayerCollection)e.OldValue).CollectionChanged -= drawCanvas.OnLayerCollectionChanged;
+            if (e.NewValue != null)
+                ((LayerCollection)e.NewValue).CollectionChanged += drawCanvas.OnLayerCollectionChanged;
             drawCanvas.OnLayersChanged((LayerCollection)e.NewValue);
+        }
+
+        private void OnLayerCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
+        {
+            UpdateLayers(this.Layers);
         }
 
         /// <summary>

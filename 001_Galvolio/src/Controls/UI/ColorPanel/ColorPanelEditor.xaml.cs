@@ -17,6 +17,7 @@ namespace Galvolio.Controls.UI.ColorPanel
       {
          InitializeComponent();
          paletteStyles.ItemsSource = ServiceBag.GetService<ColorPaletteManager>().ColorPalette.PaletteStyles;
+         paletteStyles.SelectedIndex = 0;
       }
 
       #region StrokeBrush dependency property

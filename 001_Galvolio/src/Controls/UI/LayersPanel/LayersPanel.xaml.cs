@@ -132,8 +132,13 @@ namespace Galvolio.Controls.UI.LayersPanel
          Layers.RemoveAt(index);
       }
 
+      /// <summary>
+      /// A cleared selection (null), as when Layers is replaced, is ignored.
+      /// </summary>
       private void OnSelectionChanged(object sender, SelectionChangedEventArgs e)
       {
+         if (layerList.SelectedItem == null)
+            return;
          this.CurrentLayer= layerList.SelectedItem as Layer;
       }
 
