@@ -121,8 +121,8 @@ namespace Galvolio.Controls.Editors.EditingServices
 		private delegate void DoTheEraseHandler( Shape eraseShape );
 
 		/// <summary>
-		/// Every shape beneath the erase shape whose bounds touch it has that area cut out; a shape
-		/// left with no figures is removed from the layer.
+		/// Every shape beneath the erase shape whose bounds touch it is replaced by a copy with that
+		/// area cut out; a shape whose copy is left with no figures is removed from the layer.
 		/// </summary>
 		private void DoTheErase( Shape eraseShape )
 		{
@@ -145,15 +145,18 @@ namespace Galvolio.Controls.Editors.EditingServices
 				//find all paths intersected by the area geometry
 				if ( shape.Geometry.Bounds.IntersectsWith( eraseShape.Geometry.Bounds ) )
 				{
-					// The clone is taken before the cut: the command removes the live cut shape and
-					// puts this uncut copy back on undo, and the reverse on redo.
-					Shape old = (Shape)shape.Clone();
-					shape.ExpludeGeometry( areaSmallBounds );
-					if ( shape.Geometry.Figures.Count == 0 )
+					// The shape itself stays uncut: a cut clone takes its place, so the command can
+					// put the very shape back on undo and the clone again on redo.
+					Shape cut = (Shape)shape.Clone();
+					cut.ExpludeGeometry( areaSmallBounds );
+					if ( cut.Geometry.Figures.Count == 0 )
 					{
 						DrawCanvas.CurrentLayer.Shapes.Remove( shape );
+						cut = null;
 					}
-					CommandItem cmd = new ShapesAddedOrRemovedCI( DrawCanvas.CommandStack, DrawCanvas.Mode, shape, old,
+					else
+						DrawCanvas.CurrentLayer.Shapes[ i ] = cut;
+					CommandItem cmd = new ShapesAddedOrRemovedCI( DrawCanvas.CommandStack, DrawCanvas.Mode, cut, shape,
 					                                              DrawCanvas.Layers.CurrentLayer );
 					DrawCanvas.CommandStack.Enqueue( cmd );
 				}

@@ -4,8 +4,9 @@ using Galvolio.Data.Strokes;
 namespace Galvolio.Controls.Editors.UndoRedo
 {
     /// <summary>
-    /// Records a shape put on a layer, a shape taken off it, or both at once (an erased shape and
-    /// its uncut copy). Either shape may be null; the mode is the one the change was made in.
+    /// Records a shape put on a layer, a shape taken off it, or both at once (the cut copy that
+    /// took an erased shape's place). Either shape may be null; the mode is the one the change was
+    /// made in.
     /// </summary>
     internal class ShapesAddedOrRemovedCI : CommandItem
     {
@@ -35,19 +36,35 @@ namespace Galvolio.Controls.Editors.UndoRedo
         /// </summary>
         public override void Undo()
         {
-            if (m_added != null) m_layer.Shapes.Remove(m_added);
-            if (m_removed != null) m_layer.Shapes.Add(m_removed);
+            Exchange(m_added, m_removed);
         }
 
         public override void Redo()
         {
-            if (m_removed != null) m_layer.Shapes.Remove(m_removed);
-            if (m_added != null) m_layer.Shapes.Add(m_added);
+            Exchange(m_removed, m_added);
         }
 
         public override bool Merge(CommandItem newitem)
         {
             return false;
+        }
+        #endregion
+
+        #region Private Methods
+        /// <summary>
+        /// Takes one shape off the layer and puts the other on: in its place when both are given
+        /// and the first is on the layer, else at the end.
+        /// </summary>
+        private void Exchange(BaseShape takeOff, BaseShape putOn)
+        {
+            int index = takeOff != null && putOn != null ? m_layer.Shapes.IndexOf(takeOff) : -1;
+            if (index >= 0)
+            {
+                m_layer.Shapes[index] = putOn;
+                return;
+            }
+            if (takeOff != null) m_layer.Shapes.Remove(takeOff);
+            if (putOn != null) m_layer.Shapes.Add(putOn);
         }
         #endregion
     }
