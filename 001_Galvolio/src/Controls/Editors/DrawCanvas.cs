@@ -102,6 +102,11 @@ namespace Galvolio.Controls.Editors
             // from it.
             Layers.Add(CurrentLayer);
             this.OnLayersChanged(this.Layers);
+
+            // The service of the mode the canvas holds starts here, since a mode binding that
+            // keeps the default value never raises ModeChanged.
+            m_inputToolMode = Mode;
+            ChangeEditorService();
         }
 
         #endregion

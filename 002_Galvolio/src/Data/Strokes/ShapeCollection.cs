@@ -54,11 +54,13 @@ namespace Galvolio.Data.Strokes
         #region Methods
 
         /// <summary>
-        /// Appends every shape of the given collection and raises one event for all of them.
+        /// Appends the shapes of the given collection that this one does not hold yet and raises
+        /// one event for all of them.
         /// </summary>
         public void Add(ShapeCollection shapes)
         {
             List<BaseShape> added = new List<BaseShape>(shapes);
+            added.RemoveAll(Items.Contains);
             foreach (BaseShape shape in added)
             {
                 Items.Add(shape);

@@ -458,42 +458,32 @@ namespace Galvolio.Controls.Editors.EditingServices
                     // and the current point.
                     selectionBounds = new Rect(FirstPoint, LastPoint);
                     break;
-                // Left and top handles move the origin and shrink the size by the same amount, so
-                // the opposite edge stays fixed. Dragging past that edge gives a negative size,
-                // which a Rect does not accept.
+                // A handle moves its corner or edge by the drag and the opposite one stays; the
+                // frame is built from the two, so a drag past the opposite edge spans to the
+                // pointer on that side instead of giving a negative size.
                 case SelectionBoxHitResult.TopLeft:
-                    selectionBounds.X += distanceMoved.X;
-                    selectionBounds.Width -= distanceMoved.X;
-                    selectionBounds.Y += distanceMoved.Y;
-                    selectionBounds.Height -= distanceMoved.Y;
+                    selectionBounds = new Rect(selectionBounds.TopLeft + distanceMoved, selectionBounds.BottomRight);
                     break;
                 case SelectionBoxHitResult.Top:
-                    selectionBounds.Y += distanceMoved.Y;
-                    selectionBounds.Height -= distanceMoved.Y;
+                    selectionBounds = new Rect(new Point(selectionBounds.Left, selectionBounds.Top + distanceMoved.Y), selectionBounds.BottomRight);
                     break;
                 case SelectionBoxHitResult.TopRight:
-                    selectionBounds.Width += distanceMoved.X;
-                    selectionBounds.Y += distanceMoved.Y;
-                    selectionBounds.Height -= distanceMoved.Y;
+                    selectionBounds = new Rect(selectionBounds.TopRight + distanceMoved, selectionBounds.BottomLeft);
                     break;
                 case SelectionBoxHitResult.Right:
-                    selectionBounds.Width += distanceMoved.X;
+                    selectionBounds = new Rect(selectionBounds.TopLeft, new Point(selectionBounds.Right + distanceMoved.X, selectionBounds.Bottom));
                     break;
                 case SelectionBoxHitResult.BottomRight:
-                    selectionBounds.Width += distanceMoved.X;
-                    selectionBounds.Height += distanceMoved.Y;
+                    selectionBounds = new Rect(selectionBounds.TopLeft, selectionBounds.BottomRight + distanceMoved);
                     break;
                 case SelectionBoxHitResult.Bottom:
-                    selectionBounds.Height += distanceMoved.Y;
+                    selectionBounds = new Rect(selectionBounds.TopLeft, new Point(selectionBounds.Right, selectionBounds.Bottom + distanceMoved.Y));
                     break;
                 case SelectionBoxHitResult.BottomLeft:
-                    selectionBounds.X += distanceMoved.X;
-                    selectionBounds.Width -= distanceMoved.X;
-                    selectionBounds.Height += distanceMoved.Y;
+                    selectionBounds = new Rect(selectionBounds.BottomLeft + distanceMoved, selectionBounds.TopRight);
                     break;
                 case SelectionBoxHitResult.Left:
-                    selectionBounds.X += distanceMoved.X;
-                    selectionBounds.Width -= distanceMoved.X;
+                    selectionBounds = new Rect(new Point(selectionBounds.Left + distanceMoved.X, selectionBounds.Top), selectionBounds.BottomRight);
                     break;
                 case SelectionBoxHitResult.Selection:
                     selectionBounds.Offset(distanceMoved);
