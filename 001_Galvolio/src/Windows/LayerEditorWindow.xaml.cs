@@ -14,18 +14,18 @@ namespace Galvolio.Windows
 
             DocumentManager doc = ServiceBag.GetService<DocumentManager>();
 
-            // The binding targets the document current at construction. Opening another document
-            // needs a new window to follow it.
+            // The bindings go through the manager, so they follow its Document when New or Open
+            // replaces it.
             Binding layerBinding = new Binding();
-            layerBinding.Source = doc.Document;
-            layerBinding.Path = new PropertyPath("Layers");
+            layerBinding.Source = doc;
+            layerBinding.Path = new PropertyPath("Document.Layers");
             layerBinding.Mode = BindingMode.TwoWay;
             layerBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             layersPanel.SetBinding(Controls.UI.LayersPanel.LayersPanel.LayersProperty, layerBinding);
 
             Binding currentLayerBinding = new Binding();
-            currentLayerBinding.Source = doc.Document;
-            currentLayerBinding.Path = new PropertyPath("CurrentLayer");
+            currentLayerBinding.Source = doc;
+            currentLayerBinding.Path = new PropertyPath("Document.CurrentLayer");
             currentLayerBinding.Mode = BindingMode.TwoWay;
             currentLayerBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
             layersPanel.SetBinding(Controls.UI.LayersPanel.LayersPanel.CurrentLayerProperty, currentLayerBinding);
