@@ -39,6 +39,36 @@ namespace Galvolio.Tests
             }
         }
 
+        /// <summary>
+        /// Undo and redo set a canvas property, whose change handler enqueues an item, as a fill
+        /// change does.
+        /// </summary>
+        private class SettingItem : CommandItem
+        {
+            private readonly List<string> m_log;
+
+            public SettingItem(CommandStack commandStack, List<string> log)
+                : base(commandStack)
+            {
+                m_log = log;
+            }
+
+            public override void Undo()
+            {
+                m_commandStack.Enqueue(new LoggedItem(m_commandStack, "set", m_log));
+            }
+
+            public override void Redo()
+            {
+                m_commandStack.Enqueue(new LoggedItem(m_commandStack, "set", m_log));
+            }
+
+            public override bool Merge(CommandItem newitem)
+            {
+                return false;
+            }
+        }
+
         [Fact]
         public void UndoAndRedo_RunTheNewestItemFirst()
         {
@@ -83,6 +113,24 @@ namespace Galvolio.Tests
 
             stack.Enqueue(new LoggedItem(stack, "b", log));
 
+            Assert.False(stack.CanRedo);
+        }
+
+        [Fact]
+        public void UndoAndRedo_DoNotRecordTheChangesTheyMake()
+        {
+            CommandStack stack = new CommandStack();
+            List<string> log = new List<string>();
+            stack.Enqueue(new LoggedItem(stack, "a", log));
+            stack.Enqueue(new SettingItem(stack, log));
+
+            stack.Undo();
+            Assert.True(stack.CanRedo);
+            stack.Undo();
+            stack.Redo();
+            stack.Redo();
+
+            Assert.Equal(new[] { "undo a", "redo a" }, log);
             Assert.False(stack.CanRedo);
         }
 

@@ -124,10 +124,14 @@ namespace Galvolio.Controls
         {
             // The template parts can only be found after the template is applied, which is why
             // this runs on Loaded. A template without a part leaves that button null and unwired.
+            // Loaded comes again after an unload, so each handler is taken off before it is added.
             closeButton = (Button)Template.FindName("btnClose", this);
             minButton = (Button)Template.FindName("btnMinimize", this);
             maxButton = (Button)Template.FindName("btnMaximize", this);
 
+            if (closeButton != null) closeButton.Click -= this.CloseButton_Click;
+            if (minButton != null) minButton.Click -= this.MinButton_Click;
+            if (maxButton != null) maxButton.Click -= this.MaxButton_Click;
             if (closeButton != null) closeButton.Click += this.CloseButton_Click;
             if (minButton != null) minButton.Click += this.MinButton_Click;
             if (maxButton != null) maxButton.Click += this.MaxButton_Click;

@@ -97,9 +97,11 @@ namespace Galvolio.Controls.Editors
 
             InitializeGestures();
 
-            // CurrentLayer and Layers start from their property metadata defaults. The current
-            // layer is added so it is part of the collection, and the presenters are then filled
-            // from it.
+            // The property metadata defaults are shared by every canvas, so each canvas starts on
+            // a collection and a layer of its own. The current layer is added so it is part of
+            // the collection, and the presenters are then filled from it.
+            Layers = new LayerCollection();
+            CurrentLayer = new Layer();
             Layers.Add(CurrentLayer);
             this.OnLayersChanged(this.Layers);
 
@@ -475,12 +477,12 @@ namespace Galvolio.Controls.Editors
         {
             if (!m_modeFirstSet)
             {
-                m_modeFirstSet = false;
                 // m_inputToolMode still holds the previous mode at this point, so the command item
                 // receives the old mode alongside the new one.
                 CommandItem mSCI = new DrawCanvasModeCI(CommandStack, this, newValue, m_inputToolMode);
                 CommandStack.Enqueue(mSCI);
             }
+            m_modeFirstSet = false;
             // This must be updated before ChangeEditorService, which picks the service from this
             // field.
             m_inputToolMode = newValue;
@@ -517,10 +519,10 @@ namespace Galvolio.Controls.Editors
         {
             if (!m_paintFirstSet)
             {
-                m_paintFirstSet = false;
                 CommandItem mSCI = new FillCI(CommandStack, this, newValue, oldValue);
                 CommandStack.Enqueue(mSCI);
             }
+            m_paintFirstSet = false;
             // A new fill reaches both the live renderer and every selected shape, so changing the
             // colour recolours the current selection.
             UpdateDynamicRenderer(newValue, StrokeAttributes);
@@ -562,13 +564,16 @@ namespace Galvolio.Controls.Editors
         {
             if (!m_inkFirstSet)
             {
-                m_inkFirstSet = false;
                 CommandItem mSCI = new ShapeAttributesCI(CommandStack, this, newValue, oldValue);
                 CommandStack.Enqueue(mSCI);
             }
+            m_inkFirstSet = false;
 
-            // The handler is attached so that edits made inside the attributes object, not just a
-            // replacement of it, also reach the renderer and the selection.
+            // The handler moves from the old attributes to the new ones, so that edits made inside
+            // the attributes object, not just a replacement of it, also reach the renderer and the
+            // selection.
+            if (oldValue != null)
+                oldValue.PropertyChanged -= new PropertyChangedEventHandler(StrokeAttributesPropertyChanged);
             newValue.PropertyChanged += new PropertyChangedEventHandler(StrokeAttributesPropertyChanged);
 
             UpdateDynamicRenderer(Fill, newValue);

@@ -133,9 +133,9 @@ namespace Galvolio.Controls.Editors
             m_shapeRenderer = new ShapeRenderer();
             m_visualCollection.Add(m_shapeRenderer.RootVisual);
 
-            // The default value never raises the property-changed callback, so the default
-            // collection is hooked up here by hand.
-            SetShapesChangedHandlers(Shapes, null);
+            // Each presenter starts on a collection of its own, so no handler is left on the
+            // shared default collection.
+            Shapes = new ShapeCollection();
         }
 
         #endregion

@@ -94,11 +94,12 @@ namespace Galvolio.Data.ColorPalettes
     #region Public Methods
 
     /// <summary>
-    /// Each style is cloned into a new collection.
+    /// Each style is cloned into a new collection, under this palette's name.
     /// </summary>
     public ColorPalette Clone()
     {
       ColorPalette clonedColorPalette = new ColorPalette();
+      clonedColorPalette.Name = m_name;
 
       foreach (ColorPaletteStyle colorPaletteStyle in m_paletteStyles)
       {

@@ -103,9 +103,10 @@ namespace Galvolio.Data.ColorPalettes
         /// </returns>
         public ColorPaletteStyle Clone()
         {
-            // The parameterless constructor sets Name to the default resource name rather than
-            // copying this instance's Name.
+            // The parameterless constructor sets Name to the default resource name, so this
+            // instance's Name is copied after it.
             ColorPaletteStyle colorPaletteStyle = new ColorPaletteStyle();
+            colorPaletteStyle.Name = m_name;
             foreach (ColorPaletteItem colorPaletteItem in this.m_paletteItems)
             {
                 // Each item is cloned as well, so editing the copy leaves this palette unchanged.

@@ -165,6 +165,7 @@ namespace Galvolio.Data.Tools
             {
                 m_mode = value;
                 RaisePropertyChanged("Mode");
+                RaisePropertyChanged("Icon");
             }
         }
 

@@ -211,6 +211,9 @@ namespace Galvolio.Controls.Editors.EditingServices
                         this.DrawCanvas.InvalidateArrange();
                     }
                 }
+                // A gesture that ends without a commit takes its feedback frame away unapplied.
+                else if (m_stylusPoints != null)
+                    m_adornerLayer.Remove(m_SelectionFeedbackAdorner);
             }
             finally
             {
@@ -232,12 +235,15 @@ namespace Galvolio.Controls.Editors.EditingServices
 
             ShapeCollection scs =
                 this.DrawCanvas.CurrentLayer.SelectedShapes;
-            // Handle hit-testing needs the box adorner; without it m_selectionResult keeps its
-            // last value.
+            // Handle hit-testing needs the box adorner; without it no handle is under the pointer,
+            // so the next press starts a rubber band.
             bool noSelections = (scs.Count <= 0 || m_SelectionBoxAdorner == null);
 
             if (noSelections)
+            {
+                m_selectionResult = SelectionBoxHitResult.None;
                 return;
+            }
 
             // perform hit-test on selection box adorner
             Point hitPoint = stylusPoints[0].ToPoint();
@@ -344,8 +350,7 @@ namespace Galvolio.Controls.Editors.EditingServices
                 feedbackRect.Top + (feedbackRect.Height) / 2.0;
 
             // The rotation angle is measured from the frame centre to the current point, with
-            // straight up as 0 degrees. A point directly to the right (dX>0, dY=0) gives 0 because
-            // of the zero check, not 90.
+            // straight up as 0 degrees. A point directly to the right (dX>0, dY=0) gives 90.
             if (m_selectionResult == SelectionBoxHitResult.Rotate)
             {
                 // figure out the difference between last and original vector
@@ -355,8 +360,8 @@ namespace Galvolio.Controls.Editors.EditingServices
                 // calculate the angel
                 double angle = 0;
 
-                // Skipping the division when dY is zero avoids dividing by zero; the angle then
-                // stays 0.
+                // Skipping the division when dY is zero avoids dividing by zero; a point level
+                // with the centre then gives 90 or -90 from its side.
                 if (dY.Equals(0) == false)
                 {
                     double tan = dX / dY;
@@ -381,6 +386,8 @@ namespace Galvolio.Controls.Editors.EditingServices
                         angle = System.Math.Abs(angle);
                     }
                 }
+                else
+                    angle = System.Math.Sign(dX) * 90;
 
                 transformMatrix.RotateAt(angle,
                     midX, midY);

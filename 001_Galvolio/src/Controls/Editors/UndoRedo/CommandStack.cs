@@ -10,6 +10,7 @@ namespace Galvolio.Controls.Editors.UndoRedo
         #region Fields
         private readonly Stack<CommandItem> m_undoStack = new Stack<CommandItem>();
         private readonly Stack<CommandItem> m_redoStack = new Stack<CommandItem>();
+        private bool m_running;
         #endregion
 
         #region Properties
@@ -26,10 +27,13 @@ namespace Galvolio.Controls.Editors.UndoRedo
 
         #region Methods
         /// <summary>
-        /// Merged into the newest item when that item accepts it, else pushed.
+        /// Merged into the newest item when that item accepts it, else pushed. An item that comes
+        /// while an undo or redo runs is that change itself and is not recorded.
         /// </summary>
         public void Enqueue(CommandItem item)
         {
+            if (m_running)
+                return;
             if (!CanUndo || !m_undoStack.Peek().Merge(item))
                 m_undoStack.Push(item);
 
@@ -40,14 +44,18 @@ namespace Galvolio.Controls.Editors.UndoRedo
         {
             CommandItem item = m_undoStack.Pop();
             m_redoStack.Push(item);
+            m_running = true;
             item.Undo();
+            m_running = false;
         }
 
         public void Redo()
         {
             CommandItem item = m_redoStack.Pop();
             m_undoStack.Push(item);
+            m_running = true;
             item.Redo();
+            m_running = false;
         }
         #endregion
     }

@@ -29,17 +29,26 @@ namespace Galvolio.Controls.UI.LayersPanel
       private static void LayersChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
       {
          LayersPanel layersPanel = (LayersPanel)dependencyObject;
+         LayerCollection oldLayers = e.OldValue as LayerCollection;
+         if (oldLayers != null)
+         {
+            oldLayers.CollectionChanged -= layersPanel.OnInternalLayerCollectionChanged;
+            foreach (Layer layer in oldLayers)
+               layer.PropertyChanged -= layersPanel.OnLayerChanged;
+         }
          layersPanel.OnLayersChanged((LayerCollection)e.NewValue);
       }
       /// <summary>
-      /// The handler is added to every collection assigned, but it is never removed from the
-      /// collection being replaced. Passing null throws.
+      /// Follows the collection assigned and the layers it already holds; LayersChanged lets go of
+      /// the collection being replaced first. Passing null throws.
       /// </summary>
       private void OnLayersChanged(INotifyCollectionChanged layers)
       {
          if (layers == null)
             throw new ArgumentNullException("layers");
          layers.CollectionChanged += OnInternalLayerCollectionChanged;
+         foreach (Layer layer in (LayerCollection)layers)
+            layer.PropertyChanged += OnLayerChanged;
          InvalidateVisual();
       }
       #endregion
@@ -127,7 +136,7 @@ namespace Galvolio.Controls.UI.LayersPanel
          else
             nextLayer = Layers[index + 1];
 
-         nextLayer.PropertyChanged -=OnLayerChanged;
+         Layers[index].PropertyChanged -=OnLayerChanged;
          layerList.SelectedItem = nextLayer;
          Layers.RemoveAt(index);
       }

@@ -17,6 +17,7 @@ namespace Galvolio.Controls.UI.StrokePanel
       public StrokeAttributesEditor()
       {
          InitializeComponent();
+         StrokeAttributes = new StrokeAttributes();
       }
 
       public bool StylusEnabled
@@ -30,8 +31,8 @@ namespace Galvolio.Controls.UI.StrokePanel
       #region StrokeAttributes dependency property
 
       /// <summary>
-      /// The default StrokeAttributes instance is created once at registration, so every editor
-      /// that never sets this property shares and edits that same object.
+      /// The default StrokeAttributes instance is created once at registration and shared, so each
+      /// editor starts on attributes of its own, set in its constructor.
       /// </summary>
       public static readonly DependencyProperty StrokeAttributesProperty = DependencyProperty.Register("StrokeAttributes", typeof(StrokeAttributes), typeof(StrokeAttributesEditor),
          new PropertyMetadata ( new StrokeAttributes(),StrokeAttributesChanged));
@@ -62,11 +63,12 @@ namespace Galvolio.Controls.UI.StrokePanel
          paintPanel.ProportionalWidth = paintPanel.StrokeAttributes.Width;
          paintPanel.ProportionalHeight = paintPanel.StrokeAttributes.Heigth;
          // Setting Angle, SkewX and SkewY one after another rebuilds the tip transform three
-         // times, and the first two rebuilds mix the new value with the editor's older skew values
-         // until all three are copied.
+         // times, and the first two rebuilds write the editor's older skew values into the brush,
+         // so the brush's own skews are read before any of them is set.
+         double skewX = paintPanel.StrokeAttributes.SkewX, skewY = paintPanel.StrokeAttributes.SkewY;
          paintPanel.Angle = paintPanel.StrokeAttributes.Angle;
-         paintPanel.SkewX = paintPanel.StrokeAttributes.SkewX;
-         paintPanel.SkewY = paintPanel.StrokeAttributes.SkewY;
+         paintPanel.SkewX = skewX;
+         paintPanel.SkewY = skewY;
          paintPanel.Hardness = paintPanel.StrokeAttributes.Hardness;
          paintPanel.Fluidness = paintPanel.StrokeAttributes.Fluidness;
          paintPanel.Opacity = paintPanel.StrokeAttributes.Opacity;
