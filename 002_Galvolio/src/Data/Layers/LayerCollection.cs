@@ -37,7 +37,10 @@ namespace Galvolio.Data.Layers
             {
                 this.Items.Add((Layer)layerData.ConvertByteArrayToObject());
             }
-            CurrentLayer = this.Items[0];
+            if (this.Items.Count > 0)
+            {
+                CurrentLayer = this.Items[0];
+            }
         }
         #endregion
 
@@ -112,6 +115,10 @@ namespace Galvolio.Data.Layers
             foreach(Layer item in this)
             {
                 collection.Add(item);
+            }
+            if (Contains(CurrentLayer))
+            {
+                collection.CurrentLayer = CurrentLayer;
             }
             return collection;
         }
