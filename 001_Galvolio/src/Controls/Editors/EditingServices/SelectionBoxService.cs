@@ -105,6 +105,9 @@ namespace Galvolio.Controls.Editors.EditingServices
 
             if (m_SelectionBoxAdorner != null) 
                 m_adornerLayer.Remove(m_SelectionBoxAdorner);
+            // A gesture still under way, as when an undo changes the mode, takes its frame along.
+            if (m_stylusPoints != null)
+                m_adornerLayer.Remove(m_SelectionFeedbackAdorner);
             // Leaving this mode always drops the selection, so the next activation starts with no
             // box.
             this.DrawCanvas.CurrentLayer.SelectedShapes.Clear();
