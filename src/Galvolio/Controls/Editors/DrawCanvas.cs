@@ -47,7 +47,7 @@ namespace Galvolio.Controls.Editors
         private bool m_userIsDrawing;
 
         private ClipboardManager m_clipboardManager;
-        private CommandStack m_commadStack;
+        private CommandStack m_commandStack;
 
         #endregion
 
@@ -93,7 +93,7 @@ namespace Galvolio.Controls.Editors
             UpdateDynamicRenderer(Fill, StrokeAttributes);
 
             m_clipboardManager = new ClipboardManager(this);
-            m_commadStack = new CommandStack();
+            m_commandStack = new CommandStack();
 
             InitializeGestures();
 
@@ -747,7 +747,7 @@ namespace Galvolio.Controls.Editors
                 ActiveCanvasEditModeService.Activate();
         }
 
-        private InkPresenter DrawingLayerPresenter
+        private InkPresenter RealtimeDrawingLayer
         {
             get
             {
@@ -951,7 +951,7 @@ namespace Galvolio.Controls.Editors
                     if (indexOfDefaultRenderer != -1)
                         StylusPlugIns.RemoveAt(indexOfDefaultRenderer);
 
-                    DrawingLayerPresenter.DetachVisuals(m_dynamicRenderer.RootVisual);
+                    RealtimeDrawingLayer.DetachVisuals(m_dynamicRenderer.RootVisual);
                 }
 
                 m_dynamicRenderer = value;
@@ -967,7 +967,7 @@ namespace Galvolio.Controls.Editors
 
                 // The live-ink visuals move from the old renderer to the new one in the realtime
                 // layer.
-                DrawingLayerPresenter.AttachVisuals(m_dynamicRenderer.RootVisual, m_dynamicRenderer.DrawingAttributes);
+                RealtimeDrawingLayer.AttachVisuals(m_dynamicRenderer.RootVisual, m_dynamicRenderer.DrawingAttributes);
             }
         }
 
@@ -977,8 +977,8 @@ namespace Galvolio.Controls.Editors
         /// </summary>
         private void DrawingAttributesChanged(object sender, PropertyDataChangedEventArgs e)
         {
-            DrawingLayerPresenter.DetachVisuals(m_dynamicRenderer.RootVisual);
-            DrawingLayerPresenter.AttachVisuals(m_dynamicRenderer.RootVisual, m_dynamicRenderer.DrawingAttributes);
+            RealtimeDrawingLayer.DetachVisuals(m_dynamicRenderer.RootVisual);
+            RealtimeDrawingLayer.AttachVisuals(m_dynamicRenderer.RootVisual, m_dynamicRenderer.DrawingAttributes);
         }
 
         internal void UpdateDynamicRenderer()
@@ -1007,7 +1007,7 @@ namespace Galvolio.Controls.Editors
 
             if (m_rootVisualAttached)
             {
-                DrawingLayerPresenter.DetachVisuals(DynamicRenderer.RootVisual);
+                RealtimeDrawingLayer.DetachVisuals(DynamicRenderer.RootVisual);
                 m_rootVisualAttached = false;
             }
 
@@ -1056,7 +1056,7 @@ namespace Galvolio.Controls.Editors
                 DynamicRenderer.StrokeAttributes = strokeAttributes;
                 StylusDataProcessingAddin.StrokeAttributes = strokeAttributes;
 
-                DrawingLayerPresenter.AttachVisuals(DynamicRenderer.RootVisual, realtimeDrawingAttributes);
+                RealtimeDrawingLayer.AttachVisuals(DynamicRenderer.RootVisual, realtimeDrawingAttributes);
                 m_rootVisualAttached = true;
             }
 
@@ -1282,7 +1282,7 @@ namespace Galvolio.Controls.Editors
         {
             get
             {
-                return m_commadStack;
+                return m_commandStack;
             }
         }
 
@@ -1291,17 +1291,17 @@ namespace Galvolio.Controls.Editors
         /// </summary>
         public void Undo()
         {
-            if (m_commadStack.CanUndo)
+            if (m_commandStack.CanUndo)
             {
-                m_commadStack.Undo();
+                m_commandStack.Undo();
             }
         }
 
         public void Redo()
         {
-            if (m_commadStack.CanRedo)
+            if (m_commandStack.CanRedo)
             {
-                m_commadStack.Redo();
+                m_commandStack.Redo();
             }
         }
 

@@ -59,10 +59,10 @@ namespace Galvolio.Controls.Editors
         /// </summary>
         private static void OnShapesChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            ShapePresenter ShapePresenter = (ShapePresenter)d;
-            ShapePresenter.SetShapesChangedHandlers((ShapeCollection)e.NewValue,
+            ShapePresenter shapePresenter = (ShapePresenter)d;
+            shapePresenter.SetShapesChangedHandlers((ShapeCollection)e.NewValue,
                 (ShapeCollection)e.OldValue);
-            ShapePresenter.OnShapesChanged(ShapePresenter, EventArgs.Empty);
+            shapePresenter.OnShapesChanged(shapePresenter, EventArgs.Empty);
         }
 
         private void SetShapesChangedHandlers(ShapeCollection newElements, 

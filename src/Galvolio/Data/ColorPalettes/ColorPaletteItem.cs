@@ -14,7 +14,7 @@ namespace Galvolio.Data.ColorPalettes
     {
         #region Fields
 
-        private Color m_colorBrush;
+        private Color m_color;
         private String m_description;
 
         #endregion
@@ -23,9 +23,9 @@ namespace Galvolio.Data.ColorPalettes
 
         public ColorPaletteItem()
         {
-            m_colorBrush = Colors.Black;
+            m_color = Colors.Black;
             // The default description is the colour's text form; Colors.Black gives "#FF000000".
-            m_description = m_colorBrush.ToString();
+            m_description = m_color.ToString();
         }
 
         
@@ -40,7 +40,7 @@ namespace Galvolio.Data.ColorPalettes
 
         public ColorPaletteItem(Color color, String description)
         {
-            m_colorBrush = color;
+            m_color = color;
             m_description = description;
         }
 
@@ -60,17 +60,17 @@ namespace Galvolio.Data.ColorPalettes
 
         #region Properties
 
-        public Color ColorBrush
+        public Color Color
         {
             get
             {
-                return m_colorBrush;
+                return m_color;
             }
 
             set
             {
-                m_colorBrush = value;
-                RaisePropertyChanged("ColorBrush");
+                m_color = value;
+                RaisePropertyChanged("Color");
             }
         }
 
@@ -99,7 +99,7 @@ namespace Galvolio.Data.ColorPalettes
         {
             // Description must be non-null here, or the call throws NullReferenceException; the
             // two-argument constructor accepts null.
-            ColorPaletteItem clone = new ColorPaletteItem(this.ColorBrush, (String)this.Description.Clone());
+            ColorPaletteItem clone = new ColorPaletteItem(this.Color, (String)this.Description.Clone());
 
             return clone;
         }

@@ -75,7 +75,7 @@ namespace Galvolio.Data.Strokes
             m_strokeGeometry = System.Windows.Media.Geometry.Combine(m_strokeGeometry, geometry, System.Windows.Media.GeometryCombineMode.Intersect, null);
             OnInvalidate(null);
         }
-        public void ExpludeGeometry(System.Windows.Media.Geometry geometry)
+        public void ExcludeGeometry(System.Windows.Media.Geometry geometry)
         {
             m_strokeGeometry = System.Windows.Media.Geometry.Combine(m_strokeGeometry, geometry, System.Windows.Media.GeometryCombineMode.Exclude, null);
             OnInvalidate(null);

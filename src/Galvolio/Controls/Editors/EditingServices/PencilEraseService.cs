@@ -135,7 +135,7 @@ namespace Galvolio.Controls.Editors.EditingServices
 				DrawCanvas.CurrentLayer.Shapes.Remove( eraseShape );
 				return;
 			}
-			Geometry areaSmallBounds = eraseShape.Geometry;
+			Geometry eraseArea = eraseShape.Geometry;
 			List<Shape> removedShapes = new List<Shape>( i );
 			// Goes backwards so removing a shape does not shift the ones not yet visited.
 			for ( ; i >= 0; i-- )
@@ -148,7 +148,7 @@ namespace Galvolio.Controls.Editors.EditingServices
 					// The shape itself stays uncut: a cut clone takes its place, so the command can
 					// put the very shape back on undo and the clone again on redo.
 					Shape cut = (Shape)shape.Clone();
-					cut.ExpludeGeometry( areaSmallBounds );
+					cut.ExcludeGeometry( eraseArea );
 					if ( cut.Geometry.Figures.Count == 0 )
 					{
 						DrawCanvas.CurrentLayer.Shapes.Remove( shape );

@@ -39,7 +39,7 @@ namespace Galvolio.Controls.UI.ColorPanel
       {
          ColorPaletteItem item = colorGrid.SelectedItem as ColorPaletteItem;
          if (item != null && colorGrid.IsKeyboardFocusWithin)
-            StrokeBrush = new SolidColorBrush(item.ColorBrush);
+            StrokeBrush = new SolidColorBrush(item.Color);
       }
    }
 }
