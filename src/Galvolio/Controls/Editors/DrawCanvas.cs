@@ -201,15 +201,15 @@ namespace Galvolio.Controls.Editors
                     {
                         drawCanvas.Paste();
                     }
-                    catch (System.Runtime.InteropServices.COMException ex1)
+                    catch (System.Runtime.InteropServices.COMException)
                     {
                         //clipboard occasionallly returns access denied
                     }
-                    catch (System.Windows.Markup.XamlParseException ex2)
+                    catch (System.Windows.Markup.XamlParseException)
                     {
                         //invalid format - no shape object
                     }
-                    catch (System.ArgumentException ex3)
+                    catch (System.ArgumentException)
                     {
                         //unknown conversion
                     }
@@ -223,7 +223,7 @@ namespace Galvolio.Controls.Editors
 
         static void OnCommandCanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            RoutedCommand command = (RoutedCommand)e.Command;
+            ICommand command = e.Command;
 
             DrawCanvas drawCanvas = sender as DrawCanvas;
 
@@ -241,7 +241,7 @@ namespace Galvolio.Controls.Editors
                     {
                         e.CanExecute = drawCanvas.CanPaste();
                     }
-                    catch (System.Runtime.InteropServices.COMException ex)
+                    catch (System.Runtime.InteropServices.COMException)
                     {
                         //clipboard occasionallly returns access denied
                         e.CanExecute = false;
@@ -365,7 +365,7 @@ namespace Galvolio.Controls.Editors
             {
                 iData = System.Windows.Clipboard.GetDataObject(); // retrieves the IDataObject interface of the DataObject 
             }
-            catch (ExternalException ee)
+            catch (ExternalException)
             {
                 return;
             }
@@ -426,7 +426,7 @@ namespace Galvolio.Controls.Editors
             {
                 iData = System.Windows.Clipboard.GetDataObject(); // retrieves the IDataObject interface of the DataObject 
             }
-            catch (ExternalException ee)
+            catch (ExternalException)
             {
                 return false;
             }
@@ -479,8 +479,7 @@ namespace Galvolio.Controls.Editors
             {
                 // m_inputToolMode still holds the previous mode at this point, so the command item
                 // receives the old mode alongside the new one.
-                CommandItem mSCI = new DrawCanvasModeCI(CommandStack, this, newValue, m_inputToolMode);
-                CommandStack.Enqueue(mSCI);
+                CommandStack.Enqueue(new DrawCanvasModeCI(CommandStack, this, newValue, m_inputToolMode));
             }
             m_modeFirstSet = false;
             // This must be updated before ChangeEditorService, which picks the service from this
@@ -509,7 +508,7 @@ namespace Galvolio.Controls.Editors
             DrawCanvas drawCanvas = (DrawCanvas)dependencyObject;
 
             // A null brush is ignored, and the canvas keeps drawing with the previous one.
-            if (e.NewValue != null && (Brush)e.NewValue != (Brush)e.OldValue)
+            if (e.NewValue != null && e.NewValue != e.OldValue)
                 drawCanvas.OnFillChanged((Brush)e.NewValue, (Brush)e.OldValue);
         }
 
@@ -519,8 +518,7 @@ namespace Galvolio.Controls.Editors
         {
             if (!m_paintFirstSet)
             {
-                CommandItem mSCI = new FillCI(CommandStack, this, newValue, oldValue);
-                CommandStack.Enqueue(mSCI);
+                CommandStack.Enqueue(new FillCI(CommandStack, this, newValue, oldValue));
             }
             m_paintFirstSet = false;
             // A new fill reaches both the live renderer and every selected shape, so changing the
@@ -554,7 +552,7 @@ namespace Galvolio.Controls.Editors
         {
             DrawCanvas drawCanvas = (DrawCanvas)dependencyObject;
 
-            if (e.NewValue != null && (StrokeAttributes)e.NewValue != (StrokeAttributes)e.OldValue)
+            if (e.NewValue != null && e.NewValue != e.OldValue)
                 drawCanvas.OnStrokeAttributesChanged((StrokeAttributes)e.NewValue, (StrokeAttributes)e.OldValue);
         }
 
@@ -564,8 +562,7 @@ namespace Galvolio.Controls.Editors
         {
             if (!m_inkFirstSet)
             {
-                CommandItem mSCI = new ShapeAttributesCI(CommandStack, this, newValue, oldValue);
-                CommandStack.Enqueue(mSCI);
+                CommandStack.Enqueue(new ShapeAttributesCI(CommandStack, this, newValue, oldValue));
             }
             m_inkFirstSet = false;
 

@@ -239,40 +239,38 @@ namespace Galvolio.Controls.Editors
             foreach (BaseShape addedShape in added)
             {
                 //Let's build a visual for that brush stroke!
-                BaseShape softAdded = addedShape;
                 // Each shape may have only one visual; adding a tracked shape again throws before
                 // any state changes.
-                if (m_visuals.ContainsKey(softAdded))
+                if (m_visuals.ContainsKey(addedShape))
                 {
                     throw new ArgumentException("Duplicate Brush Stroke Added");
                 }
 
                 //Build the visual
-                ShapeVisual softAddedVisual = new ShapeVisual(softAdded);
+                ShapeVisual addedVisual = new ShapeVisual(addedShape);
 
                 //hook it up with the brushStroke
-                m_visuals.Add(softAdded, softAddedVisual);
+                m_visuals.Add(addedShape, addedVisual);
 
                 //subscribe to invalidation event
-                StartListeningOnShapesEvents(softAddedVisual.Shape);
+                StartListeningOnShapesEvents(addedVisual.Shape);
 
                 //Place the visual somewhere in the visual collection
-                AttachVisual(softAddedVisual, false);
+                AttachVisual(addedVisual, false);
             }
 
 
             //Deal with ALL removed Brush Strokes
-            foreach (BaseShape removedBrushStroke in removed)
+            foreach (BaseShape removedShape in removed)
             {
                 //Let's delete a visual for that brush stroke..not so hard
                 //This just removes the visual,  doesn't dispose it though
-                BaseShape softRemoved = removedBrushStroke;
                 // Every removed shape must have a visual, otherwise ArgumentException is thrown
                 // before the dictionary is touched.
                 ShapeVisual visualRemove;
 
                 //We should always be able to find it
-                if (!m_visuals.TryGetValue(softRemoved, out visualRemove))
+                if (!m_visuals.TryGetValue(removedShape, out visualRemove))
                 {
                     throw new ArgumentException("Unknown Brush Stroke");
                 }
@@ -284,7 +282,7 @@ namespace Galvolio.Controls.Editors
                 StopListeningOnShapesEvents(visualRemove.Shape);
 
                 //Remove from dicitonary
-                m_visuals.Remove(softRemoved);
+                m_visuals.Remove(removedShape);
             }
 
         }

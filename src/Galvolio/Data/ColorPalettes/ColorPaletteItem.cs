@@ -99,9 +99,7 @@ namespace Galvolio.Data.ColorPalettes
         {
             // Description must be non-null here, or the call throws NullReferenceException; the
             // two-argument constructor accepts null.
-            ColorPaletteItem clone = new ColorPaletteItem(this.Color, (String)this.Description.Clone());
-
-            return clone;
+            return new ColorPaletteItem(this.Color, (String)this.Description.Clone());
         }
         #endregion
     }

@@ -31,7 +31,7 @@ namespace Galvolio.Data.ColorPalettes
                 // Converts the property name back into a Color via ColorConverter, which accepts
                 // known colour names.
                 Color c = (Color)ColorConverter.ConvertFromString(
-                    (string)colorPropertyInfo.Name);
+                    colorPropertyInfo.Name);
                 paletteItems.Add(new ColorPaletteItem(c, colorPropertyInfo.Name));
             }
             );

@@ -113,8 +113,7 @@ namespace Galvolio.Data.Layers
         }
         public virtual Layer Clone()
         {
-            Layer layer = new Layer(Id, Name, Description, Visible, Shapes.Clone());
-            return layer;
+            return new Layer(Id, Name, Description, Visible, Shapes.Clone());
         }
         #endregion
 

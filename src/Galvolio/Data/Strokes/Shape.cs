@@ -118,15 +118,13 @@ namespace Galvolio.Data.Strokes
         }
         public override BaseShape Clone()
         {
-            Shape shape = new Shape(this.Geometry.Clone(), StrokeBrush,this.StrokeAttributes);
-            return shape;
+            return new Shape(this.Geometry.Clone(), StrokeBrush,this.StrokeAttributes);
         }
 
         public override byte[] ToBytes()
         {
             string shapeXaml = System.Windows.Markup.XamlWriter.Save(this);
-            byte[] shapeData = CompressionHelper.ConvertObjectToByteArray(shapeXaml);
-            return shapeData;
+            return CompressionHelper.ConvertObjectToByteArray(shapeXaml);
         }
  
         #endregion

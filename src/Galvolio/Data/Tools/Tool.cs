@@ -64,8 +64,7 @@ namespace Galvolio.Data.Tools
             // The fill brush may stay null; Clone keeps a null fill as null.
             m_fillBrush = fillBrush;
             
-            BitmapSource icon = GetToolImage(mode);
-            m_icon = icon;
+            m_icon = GetToolImage(mode);
             m_mode = mode;
 
             m_guidId = guid;
@@ -148,8 +147,7 @@ namespace Galvolio.Data.Tools
         {
             get
             {
-                BitmapSource icon = GetToolImage(Mode);
-                return icon;
+                return GetToolImage(Mode);
             }
         }
 
@@ -204,8 +202,7 @@ namespace Galvolio.Data.Tools
                      break;
             }
 
-            BitmapImage icon = new BitmapImage(new Uri(strUri));
-            return icon;
+            return new BitmapImage(new Uri(strUri));
 
         }
 
@@ -217,7 +214,7 @@ namespace Galvolio.Data.Tools
         /// </summary>
         public object Clone()
         {
-            Tool tool = new Tool()
+            return new Tool()
             {
                 Name = this.Name,
                 Description = this.Description,
@@ -225,8 +222,6 @@ namespace Galvolio.Data.Tools
                 FillBrush = this.FillBrush == null ? null : this.FillBrush.Clone(),
                 Mode = this.Mode
             };
-
-            return tool;
         }
 
         #endregion

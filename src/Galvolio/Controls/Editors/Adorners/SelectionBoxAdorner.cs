@@ -32,7 +32,7 @@ namespace Galvolio.Controls.Editors.Adorners
       // Redraw whenever the canvas reports a change so the box follows the selection.
       m_drawCanvas.Invalidated += (a, b) => InvalidateVisual();
 
-      m_linePen = new Pen(Brushes.RosyBrown, 1);
+      m_linePen = new Pen(Brushes.RosyBrown, LineThickness);
       m_linePen.DashStyle = new DashStyle(dashArray, 2.25);
       m_linePen.DashCap = PenLineCap.Flat;
       m_linePen.Freeze();

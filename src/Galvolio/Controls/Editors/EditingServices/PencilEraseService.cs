@@ -106,8 +106,7 @@ namespace Galvolio.Controls.Editors.EditingServices
 				{
 					Shape shape = new Shape( m_stylusPoints, m_internalPaintAttributes, m_internalInkAttributes );
 					DrawCanvas.CurrentLayer.Shapes.Add( shape );
-					DoTheEraseHandler actHg = DoTheErase;
-					Dispatcher.CurrentDispatcher.BeginInvoke( DispatcherPriority.Loaded, actHg, shape );
+					Dispatcher.CurrentDispatcher.BeginInvoke( DispatcherPriority.Loaded, new DoTheEraseHandler( DoTheErase ), shape );
 				}
 			}
 			finally
